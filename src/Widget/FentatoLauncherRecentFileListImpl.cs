@@ -7,11 +7,11 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 
-using Talretec.Controls.Native;
-using Talretec.Controls.Widgets;
+using Hnc.Controls.Native;
+using Hnc.Controls.Widgets;
 using Fentato.Controls.ViewModel;
 
-using Image = Talretec.Controls.Image;
+using Image = Hnc.Controls.Image;
 
 namespace Fentato.Controls.Widget
 {
@@ -724,7 +724,7 @@ namespace Fentato.Controls.Widget
         /// Entries in recentFiles with no matching item are not added here. With updateFixed false
         /// the pin state of each item is left as it is.
         /// </summary>
-        public void UpdateRecentFiles(List<Talretec.Controls.Manager.RecentFileData> recentFiles, bool updateFixed)
+        public void UpdateRecentFiles(List<Hnc.Controls.Manager.RecentFileData> recentFiles, bool updateFixed)
         {
             List<FentatoLauncherRecentFileData> items = new List<FentatoLauncherRecentFileData>();
             for (int i = 0; i < this.Items.Count; i++)
@@ -732,7 +732,7 @@ namespace Fentato.Controls.Widget
                 FentatoLauncherRecentFileData item = this.Items[i] as FentatoLauncherRecentFileData;
 
                 FentatoLauncherRecentFileData match = null;
-                foreach (Talretec.Controls.Manager.RecentFileData data in recentFiles)
+                foreach (Hnc.Controls.Manager.RecentFileData data in recentFiles)
                 {
                     if (item.FilePath == data.PathName)
                     {
@@ -757,7 +757,7 @@ namespace Fentato.Controls.Widget
             // Index counts only paths that have an item, so the numbers stay contiguous for Sort.
             // Example: recentFiles A, B, C with items only for A and C gives A=0 and C=1.
             int index = 0;
-            foreach (Talretec.Controls.Manager.RecentFileData data in recentFiles)
+            foreach (Hnc.Controls.Manager.RecentFileData data in recentFiles)
             {
                 for (int i = 0; i < this.Items.Count; i++)
                 {
@@ -789,13 +789,13 @@ namespace Fentato.Controls.Widget
         /// Copies the stored pin flag without re-sorting, so positions stay as they are until the
         /// next Sort.
         /// </summary>
-        public void UpdateFixedState(List<Talretec.Controls.Manager.RecentFileData> recentFiles)
+        public void UpdateFixedState(List<Hnc.Controls.Manager.RecentFileData> recentFiles)
         {
             for (int i = 0; i < this.Items.Count; i++)
             {
                 FentatoLauncherRecentFileData item = this.Items[i] as FentatoLauncherRecentFileData;
 
-                foreach (Talretec.Controls.Manager.RecentFileData data in recentFiles)
+                foreach (Hnc.Controls.Manager.RecentFileData data in recentFiles)
                 {
                     if (item.FilePath == data.PathName)
                     {
@@ -814,7 +814,7 @@ namespace Fentato.Controls.Widget
         /// Flips the matching item's own flag; data.IsFixed is not read. Sort runs only when a
         /// matching path was found.
         /// </summary>
-        public void UpdateFixedState(Talretec.Controls.Manager.RecentFileData data)
+        public void UpdateFixedState(Hnc.Controls.Manager.RecentFileData data)
         {
             FentatoLauncherRecentFileData itemData = null;
 
