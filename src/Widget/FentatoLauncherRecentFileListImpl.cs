@@ -392,6 +392,12 @@ namespace Fentato.Controls.Widget
 
         #region Event handler
 
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            OnCommanding(e);
+        }
+
         protected override void OnItemsChanged(global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             base.OnItemsChanged(e);
@@ -684,7 +690,10 @@ namespace Fentato.Controls.Widget
             this.Items.Clear();
             foreach (FentatoLauncherRecentFileData item in items)
             {
-                this.Items.Add(item);
+                if (item.IsChecked == false)
+                {
+                    this.Items.Add(item);
+                }
             }
         }
 
