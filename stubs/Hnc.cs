@@ -118,13 +118,12 @@ namespace Hnc.Controls.Widgets
 
 	public abstract class Widget : IDisposable
 	{
+		// The stand-in has no use for the engine beyond taking it.
 		protected Widget(Engine engine)
 		{
-			Engine = engine;
 			Visibility = AttrType.Visibility.Show;
 		}
 
-		public Engine Engine { get; private set; }
 		public bool IsEventLock { get; set; }
 		public AttrType.Visibility Visibility { get; set; }
 		public IUpdater Updater { get; set; }
