@@ -258,7 +258,7 @@ namespace Fentato.Controls.ViewModel
 			// GetFileName keeps the text after the last separator: "C:\docs\a.pdf" gives "a.pdf".
 			// A null path gives null, and a path ending in a separator gives an empty name.
 			FileName = System.IO.Path.GetFileName(filePath);
-			FileDirectory = filePath;
+			FileDirectory = System.IO.Path.GetDirectoryName(filePath);
 			IsFiexd = isFiexd;
 			IsNetffice = isNetffice;
 			Index = index;
@@ -278,9 +278,9 @@ namespace Fentato.Controls.ViewModel
 			if (disposed == true) return;
 			if (disposing == true)
 			{
-				// Disposing is raised with a null sender and null args, before the images are
+				// Disposing is raised with this item as sender and null args, before the images are
 				// released, so handlers can still reach them.
-				if (Disposing != null) Disposing(null, null);
+				if (Disposing != null) Disposing(this, null);
 				// Assigning null goes through the setters, which dispose each held image.
 				FilePreviewImage = null;
 				PdfIconImage = null;
@@ -333,7 +333,7 @@ namespace Fentato.Controls.ViewModel
 
 		protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
 		{
-			base.OnMouseLeftButtonUp(e);
+			base.OnMouseLeftButtonDown(e);
 			IsPressed = true;
 		}
 

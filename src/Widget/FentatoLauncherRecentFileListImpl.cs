@@ -195,7 +195,7 @@ namespace Fentato.Controls.Widget
             }
         }
 
-        public static readonly DependencyProperty SelectCheckedImageWidthProperty = DependencyProperty.Register("SelectCheckedImageWidth", typeof(double), typeof(FentatoLauncherRecentFileData),
+        public static readonly DependencyProperty SelectCheckedImageWidthProperty = DependencyProperty.Register("SelectCheckedImageWidth", typeof(double), typeof(FentatoLauncherRecentFileListImpl),
             new PropertyMetadata(0.0));
         public double SelectCheckedImageWidth
         {
@@ -209,7 +209,7 @@ namespace Fentato.Controls.Widget
             }
         }
 
-        public static readonly DependencyProperty SelectCheckedImageHeightProperty = DependencyProperty.Register("SelectCheckedImageHeight", typeof(double), typeof(FentatoLauncherRecentFileData),
+        public static readonly DependencyProperty SelectCheckedImageHeightProperty = DependencyProperty.Register("SelectCheckedImageHeight", typeof(double), typeof(FentatoLauncherRecentFileListImpl),
             new PropertyMetadata(0.0));
         public double SelectCheckedImageHeight
         {
@@ -255,7 +255,7 @@ namespace Fentato.Controls.Widget
             }
         }
 
-        public static readonly DependencyProperty NoListItemImageWidthProperty = DependencyProperty.Register("NoListItemImageWidth", typeof(double), typeof(FentatoLauncherRecentFileData),
+        public static readonly DependencyProperty NoListItemImageWidthProperty = DependencyProperty.Register("NoListItemImageWidth", typeof(double), typeof(FentatoLauncherRecentFileListImpl),
             new PropertyMetadata(0.0));
         public double NoListItemImageWidth
         {
@@ -269,7 +269,7 @@ namespace Fentato.Controls.Widget
             }
         }
 
-        public static readonly DependencyProperty NoListItemImageHeightProperty = DependencyProperty.Register("NoListItemImageHeight", typeof(double), typeof(FentatoLauncherRecentFileData),
+        public static readonly DependencyProperty NoListItemImageHeightProperty = DependencyProperty.Register("NoListItemImageHeight", typeof(double), typeof(FentatoLauncherRecentFileListImpl),
             new PropertyMetadata(0.0));
         public double NoListItemImageHeight
         {
@@ -406,20 +406,23 @@ namespace Fentato.Controls.Widget
             {
                 case global::System.Collections.Specialized.NotifyCollectionChangedAction.Add:
                     // Sort clears and re-adds the same items. Without the removal first, each
-                    // re-add would attach another handler and CheckStateChanged or
+                    // re-add would attach other handlers and CheckStateChanged or
                     // FiexdStateChanged would fire once per re-add. The two delegates compare
                     // equal because they share the target and the method.
                     foreach (FentatoLauncherRecentFileData item in e.NewItems)
                     {
                         item.PropertyChanged -= new PropertyChangedEventHandler(item_PropertyChanged);
                         item.PropertyChanged += new PropertyChangedEventHandler(item_PropertyChanged);
-                        item.Disposing += (sender, arg) =>
-                        {
-                            item.PropertyChanged -= new PropertyChangedEventHandler(item_PropertyChanged);
-                        };
+                        item.Disposing -= new EventHandler(item_Disposing);
+                        item.Disposing += new EventHandler(item_Disposing);
                     }
                     break;
             }
+        }
+
+        private void item_Disposing(object sender, EventArgs e)
+        {
+            ((FentatoLauncherRecentFileData)sender).PropertyChanged -= new PropertyChangedEventHandler(item_PropertyChanged);
         }
 
         /// <summary>
@@ -521,7 +524,7 @@ namespace Fentato.Controls.Widget
 
         protected override void OnMouseUp(MouseButtonEventArgs e)
         {
-            base.OnMouseLeftButtonUp(e);
+            base.OnMouseUp(e);
         }
 
         private int HitTest(MouseButtonEventArgs e)
@@ -693,6 +696,10 @@ namespace Fentato.Controls.Widget
                 if (item.IsChecked == false)
                 {
                     this.Items.Add(item);
+                }
+                else
+                {
+                    item.Dispose();
                 }
             }
         }
