@@ -124,7 +124,7 @@ namespace Fentato.Controls.Widget
 			// whether or not the lock is set.
 			if (IsEventLock == false)
 			{
-				if (Commanding != null) Commanding(this, (EventArgs)e);
+				if (Commanding != null) Commanding(this, e);
 			}
 
 			if (ItemMouseLeftButtonUp != null) ItemMouseLeftButtonUp(this, e);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -398,13 +399,13 @@ namespace Fentato.Controls.Widget
             OnCommanding(e);
         }
 
-        protected override void OnItemsChanged(global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnItemsChanged(e);
 
             switch (e.Action)
             {
-                case global::System.Collections.Specialized.NotifyCollectionChangedAction.Add:
+                case NotifyCollectionChangedAction.Add:
                     // Sort clears and re-adds the same items. Without the removal first, each
                     // re-add would attach other handlers and CheckStateChanged or
                     // FiexdStateChanged would fire once per re-add. The two delegates compare
@@ -513,8 +514,7 @@ namespace Fentato.Controls.Widget
         {
             base.OnMouseLeftButtonDown(e);
 
-            int hitIndex = HitTest(e);
-            this.SelectedIndex = hitIndex;
+            this.SelectedIndex = HitTest(e);
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
@@ -549,7 +549,7 @@ namespace Fentato.Controls.Widget
             FentatoLauncherRecentFileListImpl listBox = sender as FentatoLauncherRecentFileListImpl;
 
             UIElement elem;
-            for (elem = listBox.InputHitTest(e.GetPosition(listBox)) as UIElement; elem != null; elem = System.Windows.Media.VisualTreeHelper.GetParent(elem as DependencyObject) as UIElement)
+            for (elem = listBox.InputHitTest(e.GetPosition(listBox)) as UIElement; elem != null; elem = VisualTreeHelper.GetParent(elem as DependencyObject) as UIElement)
             {
                 if (elem is FentatoLauncherRecentFileData)
                 {
@@ -723,9 +723,9 @@ namespace Fentato.Controls.Widget
         {
             int result = 0;
 
-            foreach (object obj in this.Items)
+            foreach (FentatoLauncherRecentFileData item in this.Items)
             {
-                if (((FentatoLauncherRecentFileData)obj).IsChecked)
+                if (item.IsChecked)
                 {
                     result++;
                 }
