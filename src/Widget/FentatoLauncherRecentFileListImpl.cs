@@ -366,7 +366,7 @@ namespace Fentato.Controls.Widget
 
         #endregion
 
-        #region Rrivate
+        #region Private
 
         private void UnregisterEvent()
         {
@@ -860,7 +860,7 @@ namespace Fentato.Controls.Widget
         /// item is unpinned, and 2 when every checked item is pinned. Example: three checked with
         /// two pinned gives 0.
         /// </summary>
-        public int GetFiexdButtonState() //0-disable  1-fixed?-0  2-fixed1-
+        public int GetFiexdButtonState()
         {
             int baseCount = 0;
             int countFixed1 = 0;
